@@ -24,8 +24,9 @@ namespace ObleRel.Domain.XmlRepository
                     new XElement("Users"));
 
                 // Written to disk at once, so the file exists before any read goes through
-                // DocumentXML.
+                // DocumentXML; the recorded write time is cleared so that first read loads it.
                 SaveChanges(xmlDocument);
+                lastWriteTime = System.DateTime.MinValue;
             }
         }
 
