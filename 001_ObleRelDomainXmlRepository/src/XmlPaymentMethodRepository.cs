@@ -54,11 +54,12 @@ namespace ObleRel.Domain.XmlRepository
         }
 
         /// <summary>
-        /// Unlike Add, this does not clear other defaults, so marking a method default here can
-        /// leave two.
+        /// Like Add, this clears other defaults first, so marking a method default here leaves one.
         /// </summary>
         public void Update(PaymentMethodModel paymentMethod)
         {
+            if (paymentMethod.IsDefault) ChangeDefault();
+
             var p = DocumentXML.Root.Elements( "Payment").Where(e => e.Element("ID").Value == paymentMethod.Id.ToString());
             if (p.Any()) 
             {

@@ -140,6 +140,9 @@ namespace ObleRel.Domain.XmlRepository
 				CreateXDocument("Products", "products list", discount, shipping, stampDuty);
 				SaveChanges();
 			}
+
+			// Runs on every construction so that products stored with secondary rate 0 read 1.
+			FixTaxRate();
 		}
 
 		public void Add(ProductModel p)

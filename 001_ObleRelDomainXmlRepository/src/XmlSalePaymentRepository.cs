@@ -54,12 +54,11 @@ namespace ObleRel.Domain.XmlRepository
         }
 
         /// <summary>
-        /// This filters by the payment's own id and not by the sale, so it yields at most the
-        /// payments carrying that id.
+        /// The payments of the sale with this id.
         /// </summary>
         public IEnumerable<SalePaymentModel> Load(int Id)
         {
-            return Collection.Where(s => s.Id == Id);
+            return Collection.Where(s => s.SaleId == Id);
         }
 
         public void Update(SalePaymentModel payment)

@@ -75,6 +75,17 @@ namespace ObleRel.Tests
         }
 
         [Fact]
+        public void ProductStoredWithSecondaryTaxRateZeroReadsOne()
+        {
+            repositories.ProductRepository.Add(new ProductModel { Name = "Nut", TypeId = 1, TaxRateId = 1 });
+            repositories.ProductRepository.SaveChanges();
+            Assert.Contains("<TaxRate2ID>0</TaxRate2ID>", File.ReadAllText(CompanyFile("Products.xml")));
+
+            var stored = NewRepositories().ProductRepository.Collection.Single(p => p.Name == "Nut");
+            Assert.Equal((1, 1), (stored.TaxRate2Id, stored.TaxRate3Id));
+        }
+
+        [Fact]
         public void CategoriesReadAMissingTypeIdAsOne()
         {
             File.WriteAllText(CompanyFile("Categories.xml"), "<Categories><Category><ID>1</ID><Name>Old</Name></Category></Categories>");
@@ -113,17 +124,22 @@ namespace ObleRel.Tests
         }
 
         [Fact]
-        public void PaymentMethodsKeepOneDefaultWhenAdding()
+        public void PaymentMethodsKeepOneDefaultWhenAddingOrUpdating()
         {
             var methods = repositories.PaymentMethodRepository;
             var cash = new PaymentMethodModel { Name = "Cash", IsDefault = true };
-            var card = new PaymentMethodModel { Name = "Card", IsDefault = true };
+            var card = new PaymentMethodModel { Name = "Card" };
             methods.Add(cash);
             methods.Add(card);
-            Assert.Equal(new[] { false, true }, methods.Collection.Select(m => m.IsDefault));
+            var transfer = new PaymentMethodModel { Name = "Transfer", IsDefault = true };
+            methods.Add(transfer);
+            Assert.Equal(new[] { false, false, true }, methods.Collection.Select(m => m.IsDefault));
 
             card.Name = "Debit card";
+            card.IsDefault = true;
             methods.Update(card);
+            Assert.Equal(new[] { false, true, false }, methods.Collection.Select(m => m.IsDefault));
+            methods.Delete(transfer);
             methods.Delete(cash);
             methods.SaveChanges();
             var stored = NewRepositories().PaymentMethodRepository.Collection.Single();
@@ -186,22 +202,25 @@ namespace ObleRel.Tests
         }
 
         [Fact]
-        public void SalePaymentsKeepDatesDayFirst()
+        public void SalePaymentsAreLoadedBySaleAndKeepDatesDayFirst()
         {
             var payments = (XmlSalePaymentRepository)repositories.SalePaymentRepository;
-            var first = new SalePaymentModel { SaleId = 7, Note = "part", PaymentDate = new DateTime(2026, 4, 3), Amount = 5m };
-            var second = new SalePaymentModel { SaleId = 7, Note = "rest", PaymentDate = new DateTime(2026, 4, 4), Amount = 7.5m };
+            var first = new SalePaymentModel { SaleId = 2, Note = "part", PaymentDate = new DateTime(2026, 4, 3), Amount = 5m };
+            var second = new SalePaymentModel { SaleId = 2, Note = "rest", PaymentDate = new DateTime(2026, 4, 4), Amount = 7.5m };
+            var other = new SalePaymentModel { SaleId = 1, Note = "deposit", PaymentDate = new DateTime(2026, 4, 1), Amount = 1m };
             payments.Add(first);
             payments.Add(second);
+            payments.Add(other);
             first.Note = "first part";
             payments.Update(first);
-            payments.Delete(second);
+            payments.Delete(other);
             payments.SaveChanges();
 
             Assert.Contains("<PaymentDate>03/04/2026</PaymentDate>", File.ReadAllText(CompanyFile("Payments.xml")));
-            var stored = ((XmlSalePaymentRepository)NewRepositories().SalePaymentRepository).Load(1).Single();
-            Assert.Equal((7, "first part", new DateTime(2026, 4, 3), 5m), (stored.SaleId, stored.Note, stored.PaymentDate, stored.Amount));
-            Assert.Empty(payments.Load(2));
+            var stored = ((XmlSalePaymentRepository)NewRepositories().SalePaymentRepository).Load(2).ToList();
+            Assert.Equal(new[] { 1, 2 }, stored.Select(p => p.Id));
+            Assert.Equal(("first part", new DateTime(2026, 4, 3), 5m), (stored[0].Note, stored[0].PaymentDate, stored[0].Amount));
+            Assert.Empty(payments.Load(1));
         }
 
         [Fact]
