@@ -51,7 +51,7 @@ namespace ObleRel.Domain.XmlRepository
             {
                 var c = elements.First();
                 UpdateElement(c, "TypeID", category.TypeId);
-                c.SetElementValue("Name", category.Name);
+                c.SetElementValue("Name", category.Name == null ? string.Empty : category.Name);
                 UpdateElement(c, "ShortName", category.ShortName);
             }
         }

@@ -82,7 +82,7 @@ namespace ObleRel.Domain.XmlRepository
                 var element = customfee.First();
 
                 element.SetElementValue("ProductID", fee.ProductId);
-                element.SetElementValue("Name", fee.Name);
+                UpdateElement(element, "Name", fee.Name);
                 element.SetElementValue("Type", fee.TypeId);
                 element.SetElementValue("Placement", fee.PlacementId);
                 element.SetElementValue("Value", fee.Value);

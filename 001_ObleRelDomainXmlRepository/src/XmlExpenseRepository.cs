@@ -45,7 +45,7 @@ namespace ObleRel.Domain.XmlRepository
                             ? decimal.Parse(e.Element("Amount").Value, CultureInfo.InvariantCulture)
                             : decimal.Zero,
                     TaxRateId = !e.Descendants("TaxRateID").Any() ? 1 : int.Parse(e.Element("TaxRateID").Value),
-                    TaxAmount = e.Descendants("TaxAmount").Any() ? decimal.Parse(e.Element("TaxAmount").Value, CultureInfo.InvariantCulture) : 1,
+                    TaxAmount = e.Descendants("TaxAmount").Any() ? decimal.Parse(e.Element("TaxAmount").Value, CultureInfo.InvariantCulture) : decimal.Zero,
                     Description = e.Element("Description").Value
                 });
 

@@ -36,7 +36,7 @@ namespace ObleRel.Domain.XmlRepository
         #region Method
         public void ChangeDefault()
         {
-            foreach (var p in DocumentXML.Root.Elements("Payment").Where(s => s.Element("IsDefault").Value == "true"))
+            foreach (var p in DocumentXML.Root.Elements("Payment").Where(s => s.Descendants("IsDefault").Any() && s.Element("IsDefault").Value == "true"))
             {
                 p.Element("IsDefault").Value = "false";
             }
@@ -65,7 +65,7 @@ namespace ObleRel.Domain.XmlRepository
             {
                 var element = p.First();
 
-                element.SetElementValue ("Name", paymentMethod.Name);
+                UpdateElement (element, "Name", paymentMethod.Name);
                 UpdateElement (element, "IsDefault", paymentMethod.IsDefault);
             }
         }

@@ -14,7 +14,7 @@ namespace ObleRel.Domain.XmlRepository
         /// <summary>
         /// Rebuilt from the XML on every enumeration, so each read reflects unsaved edits. Elements
         /// added by later versions are optional: a missing ProductName or Description reads as
-        /// empty, a missing TaxRate2ID/TaxRate3ID as 1, a missing Tax2Amount/Tax3Amount as 1, a
+        /// empty, a missing TaxRate2ID/TaxRate3ID as 1, a missing Tax2Amount/Tax3Amount as 0, a
         /// missing Index as 0. Discount is null when absent or empty, because Add writes an empty
         /// element for a null discount.
         /// </summary>
@@ -34,8 +34,8 @@ namespace ObleRel.Domain.XmlRepository
             SubTotal        = decimal.Parse(c.Element("NetAmount").Value, CultureInfo.InvariantCulture),
             Total           = decimal.Parse(c.Element("GrossAmount").Value, CultureInfo.InvariantCulture),
             TaxAmount       = decimal.Parse(c.Element("TaxAmount").Value, CultureInfo.InvariantCulture),
-            Tax2Amount      = c.Descendants("Tax2Amount").Any() ? decimal.Parse(c.Element("Tax2Amount").Value, CultureInfo.InvariantCulture) : decimal.One,
-            Tax3Amount      = c.Descendants("Tax3Amount").Any() ? decimal.Parse(c.Element("Tax3Amount").Value, CultureInfo.InvariantCulture) : decimal.One,
+            Tax2Amount      = c.Descendants("Tax2Amount").Any() ? decimal.Parse(c.Element("Tax2Amount").Value, CultureInfo.InvariantCulture) : decimal.Zero,
+            Tax3Amount      = c.Descendants("Tax3Amount").Any() ? decimal.Parse(c.Element("Tax3Amount").Value, CultureInfo.InvariantCulture) : decimal.Zero,
             Discount        = c.Descendants("Discount").Any() && !string.IsNullOrEmpty(c.Element("Discount").Value) ? decimal.Parse(c.Element("Discount").Value, CultureInfo.InvariantCulture) : (decimal?)null,
             Index           = c.Descendants("Index").Any() ? int.Parse(c.Element("Index").Value) : 0
         });

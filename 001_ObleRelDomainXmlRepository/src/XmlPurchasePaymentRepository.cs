@@ -59,7 +59,7 @@ namespace ObleRel.Domain.XmlRepository
             if (item.Any())
             {
                 var element = item.First();
-                element.SetElementValue("Note", payment.Note);
+                UpdateElement(element, "Note", payment.Note);
                 element.SetElementValue("PaymentDate", payment.PaymentDate.ToString("d", CultureInfo.GetCultureInfo("en-GB")));
                 element.SetElementValue("Amount", payment.Amount);
             }

@@ -21,10 +21,10 @@ namespace ObleRel.Domain.XmlRepository
             {
                 // This is a lazy query over the live document, so every enumeration parses again
                 // and reflects edits made since. Optional elements default as follows: missing
-                // text fields become empty, missing TaxRate2ID, TaxRate3ID, Tax2Amount and
-                // Tax3Amount become 1, a missing or empty Discount or Cost becomes null, and a
-                // missing Index becomes 0. Numbers are parsed with the invariant culture, so
-                // "12.50" reads as twelve and a half on any machine.
+                // text fields become empty, missing TaxRate2ID and TaxRate3ID become 1, missing
+                // Tax2Amount and Tax3Amount become 0, a missing or empty Discount or Cost becomes
+                // null, and a missing Index becomes 0. Numbers are parsed with the invariant
+                // culture, so "12.50" reads as twelve and a half on any machine.
                 return DocumentXML.Root.Elements(elementName).Select(c => new SaleDetailModel
                 {
                     Id = int.Parse(c.Element("ID").Value),
@@ -41,8 +41,8 @@ namespace ObleRel.Domain.XmlRepository
                     SubTotal = decimal.Parse(c.Element("NetAmount").Value, CultureInfo.InvariantCulture),
                     Total = decimal.Parse(c.Element("GrossAmount").Value, CultureInfo.InvariantCulture),
                     TaxAmount = decimal.Parse(c.Element("TaxAmount").Value, CultureInfo.InvariantCulture),
-                    Tax2Amount = c.Descendants("Tax2Amount").Any() ? decimal.Parse(c.Element("Tax2Amount").Value, CultureInfo.InvariantCulture) : 1,
-                    Tax3Amount = c.Descendants("Tax3Amount").Any() ? decimal.Parse(c.Element("Tax3Amount").Value, CultureInfo.InvariantCulture) : 1,
+                    Tax2Amount = c.Descendants("Tax2Amount").Any() ? decimal.Parse(c.Element("Tax2Amount").Value, CultureInfo.InvariantCulture) : 0,
+                    Tax3Amount = c.Descendants("Tax3Amount").Any() ? decimal.Parse(c.Element("Tax3Amount").Value, CultureInfo.InvariantCulture) : 0,
                     Discount = c.Descendants("Discount").Any() && !String.IsNullOrEmpty(c.Element("Discount").Value) ? (decimal?)decimal.Parse(c.Element("Discount").Value, CultureInfo.InvariantCulture) : null,
                     Cost = c.Descendants("Cost").Any() && !String.IsNullOrEmpty(c.Element("Cost").Value) ? (decimal?)decimal.Parse(c.Element("Cost").Value, CultureInfo.InvariantCulture) : null,
                     Index = c.Descendants("Index").Any() ? int.Parse(c.Element("Index").Value) : 0

@@ -69,7 +69,7 @@ namespace ObleRel.Domain.XmlRepository
             if (xPayment.Any())
             {
                 var item = xPayment.First();
-                item.SetElementValue("Note", payment.Note);
+                UpdateElement(item, "Note", payment.Note);
                 // The date is written with the short date pattern only, so any time of day is
                 // dropped.
                 item.SetElementValue("PaymentDate", payment.PaymentDate.ToString("d", CultureInfo.GetCultureInfo("en-GB")));

@@ -147,7 +147,7 @@ namespace ObleRel.Domain.XmlRepository
             {
                 UpdateElement(updateElement, "PaymentMethodID", sale.PaymentMethodId);
             }
-            updateElement.SetElementValue("Number", sale.Number);
+            UpdateElement(updateElement, "Number", sale.Number);
             updateElement.SetElementValue("Amount", sale.Total);
             // TotalDue is always written, which also adds it to older records that lack it.
             UpdateElement(updateElement, "TotalDue", sale.TotalDue);

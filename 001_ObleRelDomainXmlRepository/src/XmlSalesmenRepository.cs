@@ -50,7 +50,7 @@ namespace ObleRel.Domain.XmlRepository
             if (updateElement.Any())
             {
                 var firstOccurrenceElement = updateElement.First();
-                firstOccurrenceElement.SetElementValue("Name", c.Name);
+                UpdateElement(firstOccurrenceElement, "Name", c.Name);
                 UpdateElement(firstOccurrenceElement, "IsActive", c.IsActive);
             }
         }

@@ -57,7 +57,7 @@ namespace ObleRel.Domain.XmlRepository
             if (updateElement.Any())
             {
                 var first = updateElement.First();
-                first.SetElementValue("Name", c.Name);
+                UpdateElement(first, "Name", c.Name);
                 first.SetElementValue("Rate", c.Rate);
                 UpdateElement(first, "IsActive", c.IsActive);
             }

@@ -122,10 +122,10 @@ namespace ObleRel.Domain.XmlRepository
                 // SetElementValue adds the child element when it is missing. An older entry
                 // therefore gains any flag written this way and no longer falls back to the
                 // default.
-                itemToUpdate.SetElementValue("Name",user.Name);
-                itemToUpdate.SetElementValue("Password",user.Password);
-                itemToUpdate.SetElementValue("FirstName",user.FirstName);
-                itemToUpdate.SetElementValue("LastName",user.LastName);
+                UpdateElement(itemToUpdate, "Name", user.Name);
+                UpdateElement(itemToUpdate, "Password", user.Password);
+                UpdateElement(itemToUpdate, "FirstName", user.FirstName);
+                UpdateElement(itemToUpdate, "LastName", user.LastName);
                 itemToUpdate.SetElementValue("IsAdministrator",user.IsAdministrator);
                 itemToUpdate.SetElementValue("HasAccessToProducts",user.HasAccessToProducts);
                 itemToUpdate.SetElementValue("HasAccesToReports",user.HasAccesToReports);

@@ -39,6 +39,7 @@ namespace ObleRel.Tests
             var items = repositories.SaleDetailRepository;
             var old = items.Collection.Single();
             Assert.Equal((4, 2.5m, 1, (decimal?)null, ""), (old.ProductId, old.UnitPrice, old.TaxRate2Id, old.Discount, old.ProductName));
+            Assert.Equal((0m, 0m), (old.Tax2Amount, old.Tax3Amount));
 
             items.Add(new SaleDetailModel { SaleId = 1, ProductId = 5, TaxRateId = 1 });
             items.SaveChanges();

@@ -72,6 +72,11 @@ namespace ObleRel.Tests
             products.Delete(bolt);
             products.SaveChanges();
             Assert.Equal(3, NewRepositories().ProductRepository.Collection.Count());
+
+            var discount = products.Collection.First();
+            discount.Name = null;
+            products.Update(discount);
+            Assert.Equal("", products.Collection.First().Name);
         }
 
         [Fact]
@@ -97,6 +102,9 @@ namespace ObleRel.Tests
             categories.Add(tools);
             old.Name = "Older";
             categories.Update(old);
+            tools.Name = null;
+            categories.Update(tools);
+            Assert.Equal("", categories.Collection.Last().Name);
             categories.Delete(tools);
             categories.SaveChanges();
             Assert.Equal(new[] { "Older" }, NewRepositories().CategoryRepository.Collection.Select(c => c.Name));
@@ -119,6 +127,9 @@ namespace ObleRel.Tests
             var stored = NewRepositories().TaxRateRepository.Collection.Last();
             Assert.Equal((2, 23m, false), (stored.Id, stored.Rate, stored.IsActive));
 
+            vat.Name = null;
+            taxRates.Update(vat);
+            Assert.Equal("", taxRates.Collection.Last().Name);
             taxRates.Delete(vat);
             Assert.Single(taxRates.Collection);
         }
@@ -139,11 +150,20 @@ namespace ObleRel.Tests
             card.IsDefault = true;
             methods.Update(card);
             Assert.Equal(new[] { false, true, false }, methods.Collection.Select(m => m.IsDefault));
+            transfer.Name = null;
+            transfer.IsDefault = false;
+            methods.Update(transfer);
+            Assert.Equal("", methods.Collection.Last().Name);
             methods.Delete(transfer);
             methods.Delete(cash);
             methods.SaveChanges();
             var stored = NewRepositories().PaymentMethodRepository.Collection.Single();
             Assert.Equal((2, "Debit card", true), (stored.Id, stored.Name, stored.IsDefault));
+
+            File.WriteAllText(CompanyFile("PaymentMethods.xml"), "<PaymentMethods><Payment><ID>1</ID><Name>Old</Name></Payment></PaymentMethods>");
+            var legacy = NewRepositories().PaymentMethodRepository;
+            legacy.Add(new PaymentMethodModel { Name = "New", IsDefault = true });
+            Assert.Equal(new[] { false, true }, legacy.Collection.Select(m => m.IsDefault));
         }
 
         [Fact]
@@ -156,6 +176,9 @@ namespace ObleRel.Tests
             salesmen.Add(bob);
             bob.IsActive = false;
             salesmen.Update(bob);
+            ann.Name = null;
+            salesmen.Update(ann);
+            Assert.Equal("", salesmen.Collection.First().Name);
             salesmen.Delete(ann);
             salesmen.SaveChanges();
             var stored = NewRepositories().SalesmanRepository.Collection.Single();
@@ -174,6 +197,9 @@ namespace ObleRel.Tests
             invoice.SalesmanId = 3;
             invoice.Paid = true;
             sales.Update(invoice);
+            quote.Number = null;
+            sales.Update(quote);
+            Assert.Equal("", sales.Collection.First().Number);
             sales.Delete(quote);
             sales.SaveChanges();
 
@@ -213,6 +239,8 @@ namespace ObleRel.Tests
             payments.Add(other);
             first.Note = "first part";
             payments.Update(first);
+            second.Note = null;
+            payments.Update(second);
             payments.Delete(other);
             payments.SaveChanges();
 
@@ -220,6 +248,7 @@ namespace ObleRel.Tests
             var stored = ((XmlSalePaymentRepository)NewRepositories().SalePaymentRepository).Load(2).ToList();
             Assert.Equal(new[] { 1, 2 }, stored.Select(p => p.Id));
             Assert.Equal(("first part", new DateTime(2026, 4, 3), 5m), (stored[0].Note, stored[0].PaymentDate, stored[0].Amount));
+            Assert.Equal("", stored[1].Note);
             Assert.Empty(payments.Load(1));
         }
 
@@ -260,6 +289,11 @@ namespace ObleRel.Tests
 
             var stored = NewRepositories().PurchaseDetailRepository.Collection.Single();
             Assert.Equal((1, 4m, (decimal?)null), (stored.Id, stored.Quantity, stored.Discount));
+
+            File.WriteAllText(CompanyFile("PurchaseItems.xml"), "<PurchaseItems><PurchaseItem><ID>1</ID><PurchaseID>1</PurchaseID><ProductID>4</ProductID><Amount>2</Amount><Units />"
+                + "<Quantity>1</Quantity><TaxRateID>1</TaxRateID><NetAmount>2</NetAmount><GrossAmount>2</GrossAmount><TaxAmount>0</TaxAmount></PurchaseItem></PurchaseItems>");
+            var old = NewRepositories().PurchaseDetailRepository.Collection.Single();
+            Assert.Equal((1, 0m, 0m), (old.TaxRate2Id, old.Tax2Amount, old.Tax3Amount));
         }
 
         [Fact]
@@ -271,12 +305,13 @@ namespace ObleRel.Tests
             payments.Add(first);
             payments.Add(second);
             first.Amount = 3.25m;
+            first.Note = null;
             payments.Update(first);
             payments.Delete(second);
             payments.SaveChanges();
 
             var stored = NewRepositories().PurchasePaymentRepository.Collection.Single();
-            Assert.Equal((1, 2, new DateTime(2026, 1, 12), 3.25m), (stored.Id, stored.PurchaseId, stored.PaymentDate, stored.Amount));
+            Assert.Equal((1, 2, new DateTime(2026, 1, 12), 3.25m, ""), (stored.Id, stored.PurchaseId, stored.PaymentDate, stored.Amount, stored.Note));
         }
 
         [Fact]
@@ -298,6 +333,10 @@ namespace ObleRel.Tests
 
             expenses.Delete(fuel);
             Assert.Single(expenses.Collection);
+
+            File.WriteAllText(CompanyFile("Expenses.xml"), "<Expenses><Expense><ID>1</ID><CategoryID /><PaymentMethodID /><Date>02/06/2026</Date><Amount>50</Amount><Description>Old</Description></Expense></Expenses>");
+            var old = NewRepositories().ExpenseRepository.Collection.Single();
+            Assert.Equal((50m, 50m, 0m), (old.SubTotal, old.Total, old.TaxAmount));
         }
 
         [Fact]
@@ -311,6 +350,9 @@ namespace ObleRel.Tests
             fee.Value = 0.125m;
             fee.ApplyInSales = true;
             fees.Update(fee);
+            other.Name = null;
+            fees.Update(other);
+            Assert.Equal("", fees.Collection.Last().Name);
             fees.Delete(other);
             fees.SaveChanges();
 

@@ -25,6 +25,11 @@ namespace ObleRel.Tests
             document.LoadXml("<Root><Secret>plain words</Secret></Root>");
             crypto.Encrypt(document, "Secret");
             Assert.DoesNotContain("plain words", document.OuterXml);
+            var again = new XmlDocument();
+            again.LoadXml("<Root><Secret>plain words</Secret></Root>");
+            crypto.Encrypt(again, "Secret");
+            var ivs = new[] { document, again }.Select(d => Convert.FromBase64String(d.GetElementsByTagName("CipherValue")[0].InnerText).Take(16).ToArray());
+            Assert.NotEqual(ivs.First(), ivs.Last());
 
             var reloaded = Serialization.Deserialize<GlobalConfig>(Paths.Instance.GlobalSettingsPath);
             Assert.Equal(config.Key, reloaded.Key);

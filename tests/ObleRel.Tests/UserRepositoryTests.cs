@@ -29,11 +29,12 @@ namespace ObleRel.Tests
 
             stored[0].LastName = "King";
             stored[0].HasAccessToExpenses = true;
+            stored[0].FirstName = null;
             reread.Update(stored[0]);
             reread.Delete(stored[1]);
             reread.SaveChanges();
             var last = NewRepositories().UserRepository.Collection.Single();
-            Assert.Equal(("adminuser", "King", true, false), (last.Name, last.LastName, last.HasAccessToExpenses, last.CanAddProducts));
+            Assert.Equal(("adminuser", "", "King", true, false), (last.Name, last.FirstName, last.LastName, last.HasAccessToExpenses, last.CanAddProducts));
         }
     }
 }

@@ -49,6 +49,7 @@ namespace ObleRel.Shared.Helper
 
             // A new random IV is made each call and stored in front of the cipher value, so the
             // same element gives different output each time.
+            rijandael.GenerateIV();
             byte[] encryptedElement = eXml.EncryptData(elementToEncrypt, rijandael, false);
 
             //Construct an EncryptedData object and populate it with the desired encryption information
