@@ -39,8 +39,8 @@ namespace ObleRel.Domain.XmlRepository
                 new XElement("ShortName", category.ShortName)));
         }
         /// <summary>
-        /// Name is set directly because it is always present; TypeID and ShortName may be missing
-        /// in older files.
+        /// UpdateElement keeps a null Name as an empty element, and adds TypeID and ShortName where
+        /// older files lack them.
         /// </summary>
         public void Update(CategoryModel category)
         {
@@ -51,7 +51,7 @@ namespace ObleRel.Domain.XmlRepository
             {
                 var c = elements.First();
                 UpdateElement(c, "TypeID", category.TypeId);
-                c.SetElementValue("Name", category.Name == null ? string.Empty : category.Name);
+                UpdateElement(c, "Name", category.Name);
                 UpdateElement(c, "ShortName", category.ShortName);
             }
         }

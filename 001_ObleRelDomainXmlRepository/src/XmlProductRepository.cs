@@ -217,7 +217,7 @@ namespace ObleRel.Domain.XmlRepository
 			if (products.Any())
 			{
 				var Product = products.First();
-				Product.SetElementValue("Name", p.Name == null ? string.Empty : p.Name);
+				UpdateElement(Product, "Name", p.Name);
                 // Older files may lack CategoryID entirely, so the element is added instead of
                 // set.
                 if (Product.Descendants("CategoryID").Any())
