@@ -43,7 +43,7 @@ namespace ObleRel.Shared
             get
             {
                 if (!Directory.Exists(fullAppPath))
-                { DirectoryInfo dir = Directory.CreateDirectory(fullAppPath); }
+                { Directory.CreateDirectory(fullAppPath); }
                 return fullAppPath;
             }
         }

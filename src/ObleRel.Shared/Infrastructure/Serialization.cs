@@ -15,7 +15,7 @@ namespace ObleRel.Shared.Infrastructure
             using (var compressionStream = new GZipStream(File.Create(path), CompressionMode.Compress))
             {
                 XmlSerializer serialize = new XmlSerializer(typeof(T));
-                serialize.Serialize(compressionStream, (T)obj);
+                serialize.Serialize(compressionStream, obj);
             }
         }
 

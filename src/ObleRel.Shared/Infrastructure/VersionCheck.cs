@@ -53,12 +53,6 @@ namespace ObleRel.Shared.Infrastructure
             // Get the versionNumber of file
 
             version = assembly.GetName().Version;
-
-            int major = version.Major;
-            short majorReversion = version.MajorRevision;
-            int minor = version.Minor;
-            short minorReversion = version.MinorRevision;
-            
         }
     }
 }
