@@ -23,7 +23,7 @@ namespace ObleRel.Domain.XmlRepository
         /// </summary>
         IRepository<AddressModel> addressRepository;
         IBusinessRepository<BusinessModel> businessRepository;
-        IRepository<CategoryModel> cateogoryRepository;
+        IRepository<CategoryModel> categoryRepository;
         IRepository<CustomerModel> customerRepository;
         IRepository<CustomFeeModel> customFeeRepository;
         IRepository<ExpenseModel> expenseRepository;
@@ -31,7 +31,7 @@ namespace ObleRel.Domain.XmlRepository
         IRepository<ProductModel> productRepository;
         IRepository<PurchaseModel> purchaseRepository;
         IRepository<PurchaseDetailModel> purchaseDetailRepository;
-        IRepository<PurchasePaymentModel> purchasePayementRepository;
+        IRepository<PurchasePaymentModel> purchasePaymentRepository;
         IRepository<TaxRateModel> taxRateRepository;
         IRepository<SalesmanModel> salesmanRepository;
         IRepository<SaleModel> saleRepository;
@@ -71,12 +71,12 @@ namespace ObleRel.Domain.XmlRepository
         {
             get
             {
-                if (cateogoryRepository == null)
+                if (categoryRepository == null)
                 {
-                    cateogoryRepository = new XmlCategoryRepository(_paths);
+                    categoryRepository = new XmlCategoryRepository(_paths);
                 }
 
-                return cateogoryRepository;
+                return categoryRepository;
             }
         }
         public IRepository<CustomerModel> CustomerRepository
@@ -168,14 +168,12 @@ namespace ObleRel.Domain.XmlRepository
         {
             get
             {
-                if (purchasePayementRepository == null)
+                if (purchasePaymentRepository == null)
                 {
-                    // The field name is spelled differently from the property, so search for both
-                    // names when renaming.
-                    purchasePayementRepository = new XmlPurchasePaymentRepository(_paths);
+                    purchasePaymentRepository = new XmlPurchasePaymentRepository(_paths);
                 }
 
-                return purchasePayementRepository;
+                return purchasePaymentRepository;
             }
         }
         public IRepository<TaxRateModel> TaxRateRepository

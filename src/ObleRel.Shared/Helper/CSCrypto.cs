@@ -13,7 +13,7 @@ namespace ObleRel.Shared.Helper
         /// Static, so every instance shares one algorithm object; the last constructor call decides
         /// the key used by all.
         /// </summary>
-        static RijndaelManaged rijandael = new RijndaelManaged();
+        static RijndaelManaged rijndael = new RijndaelManaged();
 
         /// <summary>
         /// Only the first element with ElementName is encrypted; later elements with that name stay
@@ -29,7 +29,7 @@ namespace ObleRel.Shared.Helper
             {
                 throw new ArgumentNullException("ElementToEncrypt");
             }
-            if (rijandael == null)
+            if (rijndael == null)
             {
                 throw new ArgumentNullException("Alg");
             }
@@ -49,8 +49,8 @@ namespace ObleRel.Shared.Helper
 
             // A new random IV is made each call and stored in front of the cipher value, so the
             // same element gives different output each time.
-            rijandael.GenerateIV();
-            byte[] encryptedElement = eXml.EncryptData(elementToEncrypt, rijandael, false);
+            rijndael.GenerateIV();
+            byte[] encryptedElement = eXml.EncryptData(elementToEncrypt, rijndael, false);
 
             //Construct an EncryptedData object and populate it with the desired encryption information
             EncryptedData edElement = new EncryptedData();
@@ -58,11 +58,11 @@ namespace ObleRel.Shared.Helper
 
             string encryptionMethod = null;
 
-            if (rijandael != null)
+            if (rijndael != null)
             {
                 // The algorithm URI must match the key length, or a decrypting reader would pick
                 // the wrong cipher; other sizes leave the method URI null.
-                switch (rijandael.KeySize)
+                switch (rijndael.KeySize)
                 {
                     case 128:
                         encryptionMethod = EncryptedXml.XmlEncAES128Url;
@@ -99,7 +99,7 @@ namespace ObleRel.Shared.Helper
             {
                 throw new ArgumentNullException("Doc");
             }
-            if (rijandael == null)
+            if (rijndael == null)
             {
                 throw new ArgumentNullException("Alg");
             }
@@ -121,7 +121,7 @@ namespace ObleRel.Shared.Helper
             EncryptedXml eXml = new EncryptedXml();
 
             //Decrypt the element using the symmetric key
-            byte[] decryptedElement = eXml.DecryptData(edElement, rijandael);
+            byte[] decryptedElement = eXml.DecryptData(edElement, rijndael);
 
             //Replace the encryptedData element with the plaintext XML element.
 
@@ -134,20 +134,20 @@ namespace ObleRel.Shared.Helper
         /// </summary>
         public CSCrypto(IGlobalSettings globalSettings)
         {            
-            rijandael = new RijndaelManaged();
+            rijndael = new RijndaelManaged();
             if (globalSettings.Key == null)
             {
                 // Set before GenerateKey so a 16-byte key is produced and Encrypt picks the AES128
                 // URI.
-                rijandael.KeySize = 128;
-                rijandael.GenerateKey();
-                globalSettings.Key = rijandael.Key;                
+                rijndael.KeySize = 128;
+                rijndael.GenerateKey();
+                globalSettings.Key = rijndael.Key;                
                 // Saved right away so the new key survives a crash before the next normal save.
                 globalSettings.SaveSettings();
             }
             else
             {
-                rijandael.Key = globalSettings.Key;
+                rijndael.Key = globalSettings.Key;
             }            
         }
     }
