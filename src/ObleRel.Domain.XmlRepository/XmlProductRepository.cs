@@ -18,7 +18,6 @@ namespace ObleRel.Domain.XmlRepository
 			{
                 // Null result for any numeric field whose element is missing or empty, so "no
                 // value" stays distinct from zero.
-                decimal? value = default(decimal?);
 				// Each stored Product element becomes a model. ID, Name, Index, Type, Units,
 				// TaxRateID, Description and Price1 to Price4 must be present, because a missing
 				// one makes Element return null and reading its Value throws. The remaining
@@ -41,12 +40,12 @@ namespace ObleRel.Domain.XmlRepository
                             TaxRate2Id = !p.Descendants("TaxRate2ID").Any() ? 1 : int.Parse(p.Element("TaxRate2ID").Value),
                             TaxRate3Id = !p.Descendants("TaxRate3ID").Any() ? 1 : int.Parse(p.Element("TaxRate3ID").Value),
                             Description = p.Element("Description").Value ,
-                            Price1 = !String.IsNullOrEmpty(p.Element("Price1").Value) ? decimal.Parse(p.Element("Price1").Value, CultureInfo.InvariantCulture) : value,
-                            Price2 = !String.IsNullOrEmpty(p.Element("Price2").Value) ? decimal.Parse(p.Element("Price2").Value, CultureInfo.InvariantCulture) : value,
-                            Price3 = !String.IsNullOrEmpty(p.Element("Price3").Value) ? decimal.Parse(p.Element("Price3").Value, CultureInfo.InvariantCulture) : value,
-                            Price4 = !String.IsNullOrEmpty(p.Element("Price4").Value) ? decimal.Parse(p.Element("Price4").Value, CultureInfo.InvariantCulture) : value,
-                            Stock = p.Descendants("Stock").Any() && !String.IsNullOrEmpty(p.Element("Stock").Value) ? decimal.Parse(p.Element("Stock").Value, CultureInfo.InvariantCulture) : value,
-                            StockLowLevel = p.Descendants("StockLowLevel").Any() && !String.IsNullOrEmpty(p.Element("StockLowLevel").Value) ? decimal.Parse(p.Element("StockLowLevel").Value, CultureInfo.InvariantCulture) : value,
+                            Price1 = !String.IsNullOrEmpty(p.Element("Price1").Value) ? decimal.Parse(p.Element("Price1").Value, CultureInfo.InvariantCulture) : (decimal?)null,
+                            Price2 = !String.IsNullOrEmpty(p.Element("Price2").Value) ? decimal.Parse(p.Element("Price2").Value, CultureInfo.InvariantCulture) : (decimal?)null,
+                            Price3 = !String.IsNullOrEmpty(p.Element("Price3").Value) ? decimal.Parse(p.Element("Price3").Value, CultureInfo.InvariantCulture) : (decimal?)null,
+                            Price4 = !String.IsNullOrEmpty(p.Element("Price4").Value) ? decimal.Parse(p.Element("Price4").Value, CultureInfo.InvariantCulture) : (decimal?)null,
+                            Stock = p.Descendants("Stock").Any() && !String.IsNullOrEmpty(p.Element("Stock").Value) ? decimal.Parse(p.Element("Stock").Value, CultureInfo.InvariantCulture) : (decimal?)null,
+                            StockLowLevel = p.Descendants("StockLowLevel").Any() && !String.IsNullOrEmpty(p.Element("StockLowLevel").Value) ? decimal.Parse(p.Element("StockLowLevel").Value, CultureInfo.InvariantCulture) : (decimal?)null,
                             StockControl = !p.Descendants("StockControl").Any() || String.IsNullOrEmpty(p.Element("StockControl").Value) || Boolean.Parse(p.Element("StockControl").Value),
                             SalesItem = !p.Descendants("SalesItem").Any() || String.IsNullOrEmpty(p.Element("SalesItem").Value) || Boolean.Parse(p.Element("SalesItem").Value),
                             PurchaseItem = p.Descendants("PurchaseItem").Any() && !String.IsNullOrEmpty(p.Element("PurchaseItem").Value) && Boolean.Parse(p.Element("PurchaseItem").Value),

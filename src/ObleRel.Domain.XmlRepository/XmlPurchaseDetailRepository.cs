@@ -47,8 +47,7 @@ namespace ObleRel.Domain.XmlRepository
         public XmlPurchaseDetailRepository(IPaths paths) : base(paths, Settings.Default.PurchaseItemFileName, "PurchaseItem")
         {
             if (!FileExists())
-                CreateXDocument("PurchaseItems", "purchase items list", new XElement[] {
-                });
+                CreateXDocument("PurchaseItems", "purchase items list");
         }
 
         /// <summary>

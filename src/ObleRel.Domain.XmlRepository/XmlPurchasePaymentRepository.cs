@@ -29,9 +29,7 @@ namespace ObleRel.Domain.XmlRepository
         public XmlPurchasePaymentRepository(IPaths paths) : base(paths, Settings.Default.PurchasePaymentFileName, "PurchasePayment")
         {
             if (!FileExists())
-                CreateXDocument("PurchasePayments", "purchase payments list", new XElement[]
-                {
-                });
+                CreateXDocument("PurchasePayments", "purchase payments list");
         }
 
         /// <summary>

@@ -42,8 +42,7 @@ namespace ObleRel.Domain.XmlRepository
         public XmlPurchaseRepository(IPaths paths) : base(paths, Settings.Default.PurchaseFileName, "Purchase")
         {
             if (!FileExists())
-                CreateXDocument("Purchases", "purchase list", new XElement[] {
-                });
+                CreateXDocument("Purchases", "purchase list");
         }
 
         /// <summary>
