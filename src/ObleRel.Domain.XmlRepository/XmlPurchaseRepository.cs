@@ -21,7 +21,7 @@ namespace ObleRel.Domain.XmlRepository
             {
                 Id                  = int.Parse(c.Element("ID").Value),
                 TypeId               = int.Parse(c.Element("TypeID").Value),
-                UserId              = int.TryParse(c.Element("UserID").Value, out var salesPersonId) ? (int?)salesPersonId : null, 
+                UserId              = int.TryParse(c.Element("UserID").Value, out var userId) ? (int?)userId : null, 
                 SupplierId           = int.Parse(c.Element("SupplierID").Value),
                 PaymentMethodId     = int.TryParse(c.Element("PaymentMethodID").Value, out var paymentMethodId) ? (int?)paymentMethodId : null,
                 Number             = c.Descendants("Number").Any() ? c.Element("Number").Value : string.Empty,
@@ -60,9 +60,9 @@ namespace ObleRel.Domain.XmlRepository
             if (result.Count() <= 0)
                 return;
 
-            foreach (var quote in result)
+            foreach (var purchase in result)
             {
-                quote.Element("TypeID").Value = "6";
+                purchase.Element("TypeID").Value = "6";
             }
         }
 

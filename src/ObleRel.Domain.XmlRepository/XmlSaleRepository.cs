@@ -204,9 +204,9 @@ namespace ObleRel.Domain.XmlRepository
             // Materialised with ToList before renaming, so the loop does not iterate a query over
             // elements it is changing.
             var documents = DocumentXML.Descendants("Document").ToList(); 
-            foreach (var newDocument in documents)
+            foreach (var document in documents)
             {
-                newDocument.Name = "Sale";
+                document.Name = "Sale";
             }
         }
 

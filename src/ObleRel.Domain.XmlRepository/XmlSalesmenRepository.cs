@@ -40,18 +40,18 @@ namespace ObleRel.Domain.XmlRepository
 
         }
 
-        public void Update(SalesmanModel c)
+        public void Update(SalesmanModel salesman)
         {
             var updateElement = DocumentXML.Root.Elements("Salesman")
-                .Where(e => e.Element("ID").Value == c.Id.ToString());
+                .Where(e => e.Element("ID").Value == salesman.Id.ToString());
 
             // An unknown id is silently ignored, and when ids repeat only the first match is
             // updated.
             if (updateElement.Any())
             {
                 var firstOccurrenceElement = updateElement.First();
-                UpdateElement(firstOccurrenceElement, "Name", c.Name);
-                UpdateElement(firstOccurrenceElement, "IsActive", c.IsActive);
+                UpdateElement(firstOccurrenceElement, "Name", salesman.Name);
+                UpdateElement(firstOccurrenceElement, "IsActive", salesman.IsActive);
             }
         }
 

@@ -48,18 +48,18 @@ namespace ObleRel.Domain.XmlRepository
 
         }
 
-        public void Update(TaxRateModel c)
+        public void Update(TaxRateModel taxRate)
         {
             var updateElement = DocumentXML.Root.Elements("TaxRate")
-                .Where(e => e.Element("ID").Value == c.Id.ToString());
+                .Where(e => e.Element("ID").Value == taxRate.Id.ToString());
 
             // An unknown id is ignored; with duplicate ids only the first is updated.
             if (updateElement.Any())
             {
                 var first = updateElement.First();
-                UpdateElement(first, "Name", c.Name);
-                first.SetElementValue("Rate", c.Rate);
-                UpdateElement(first, "IsActive", c.IsActive);
+                UpdateElement(first, "Name", taxRate.Name);
+                first.SetElementValue("Rate", taxRate.Rate);
+                UpdateElement(first, "IsActive", taxRate.IsActive);
             }
         }
 
